@@ -138,10 +138,18 @@ public class InAppPurchaseManager : MonoBehaviour {
 		}
 		
 		managerState[(int)ManagerState.LoadingItems] = false;
+		if(managerState[(int)ManagerState.Restoring]) {
+			managerState[(int)ManagerState.Restoring] = false;
+			Manager.instance.uiManager.HideMessage(3.0f);
+		}
 	}
 	
 	private void OnProductListRequestFailed( string error ) {
 		managerState[(int)ManagerState.LoadingItems] = false;
+		if(managerState[(int)ManagerState.Restoring]) {
+			managerState[(int)ManagerState.Restoring] = false;
+			Manager.instance.uiManager.HideMessage(3.0f);
+		}
 	}
 
 	private void OnPurchaseSuccess( GooglePurchase _purchase ) {
@@ -186,6 +194,11 @@ public class InAppPurchaseManager : MonoBehaviour {
 	}
 
 	public void RestorePurchases() {
+		// The inventory load saves owned purchases again; its callbacks clear the flag.
+		if(!managerState[(int)ManagerState.Restoring]) {
+			managerState[(int)ManagerState.Restoring] = true;
+			GoogleIAB.queryInventory( productIds );
+		}
 	}
 
 	private string FindSkuById( string _id ) {

@@ -1553,7 +1553,7 @@ public class UIManager : MonoBehaviour
 	public void ShowInstructions()
 	{
 		Time.timeScale = 0;
-		Manager.instance.gameManager.gameState = GameManager.GameState.Waiting;
+		Manager.instance.gameManager.gameState = (int)GameStates.TUTORIAL;
 		
 		labelInstructionsText.text = Localization.Get("InstructionsText" + gameMode);
 		
@@ -1578,7 +1578,7 @@ public class UIManager : MonoBehaviour
 		
 		NGUITools.SetActive(menuInstructions, false);
 		
-		Manager.instance.gameManager.gameState = GameManager.GameState.Running;
+		Manager.instance.gameManager.gameState = (int)GameStates.GAMEPLAY;
 		Time.timeScale = 1;
 		
 		Manager.instance.analyticsManager.LogEvent("Instructions_Ok");
