@@ -123,6 +123,7 @@ public class Scene : IDisposable {
 		if (hidden.Contains(_name)) go.SetActive(false);
 		if (_type == typeof(GameObject)) {
 			if (_name == "menuMenu") go.AddComponent<UIPanel>();
+			if (_name == "fxPlayerExplode") go.AddComponent<ParticleSystem>();
 			if (_name.StartsWith("gameObjectsForColorChange")) Renderer(go, Vector3.one);
 			return go;
 		}
