@@ -36,6 +36,18 @@ public class PlayTests {
 	}
 
 	[Fact]
+	public void GameEndAfterANewBestShowsTheTextsOfTheLocalizationFile() {
+		using (Run run = new Run()) {
+			Play(run, 1);
+			run.Do("door", "wait 1", "fall", "wait 0.5");
+			UIManager ui = run.Get<UIManager>();
+			Assert.Equal("New best!", ui.labelGameEndTitle.text);
+			Assert.DoesNotContain("NewBestText", ui.labelGameEndMessage.text);
+			Assert.True(ui.labelGameEndMessage.text.Length > 0);
+		}
+	}
+
+	[Fact]
 	public void EachRoomRisesOnANeighbouringSideAndTheOlderOneSinksBackToItsPool() {
 		using (Run run = new Run()) {
 			Play(run, 1);
