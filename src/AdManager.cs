@@ -196,7 +196,8 @@ public class AdManager : MonoBehaviour {
 
 	void OnPurchaseCompleted(string _id) {
 		if (_id != string.Empty) {
-			if (Manager.instance.inAppPurchaseManager.HasPurchased(_id)) {
+			// When ads were off from the start, no interstitial was made to destroy.
+			if (!disableAds && Manager.instance.inAppPurchaseManager.HasPurchased(_id)) {
 				disableAds = true;
 				admobBanner.Destroy();
 				admobInterstitial.Destroy();

@@ -1,5 +1,6 @@
 // Prime31 Google billing plug-in: a stand-in for the Play store. It answers unpaid: every purchase is
 // refused, unless test code sets the internal `paid` switch (by reflection). Answers come on a later frame.
+// Owned purchases are kept for the device, one data folder, so a later run's inventory lists them too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,10 +11,17 @@ using UnityEngine;
 
 public static class GoogleIAB {
 	internal static bool paid;
-	static readonly List<string> owned = new List<string>();
+	static readonly Dictionary<string, List<string>> devices = new Dictionary<string, List<string>>();
 
 	static GoogleIAB() {
-		Engine.Resetting += () => { paid = false; owned.Clear(); };
+		Engine.Resetting += () => paid = false;
+	}
+
+	static List<string> owned {
+		get {
+			if (!devices.ContainsKey(Application.persistentDataPath)) devices[Application.persistentDataPath] = new List<string>();
+			return devices[Application.persistentDataPath];
+		}
 	}
 
 	public static void init(string key) {
