@@ -251,6 +251,7 @@ public class AdManager : MonoBehaviour {
 		if (admobInterstitial != null) {
 			admobInterstitial.AdLoaded -= OnAdmobInterstitialLoaded;
 			admobInterstitial.AdClosed -= OnAdmobInterstitialClosed;
+			admobInterstitial.Destroy();
 		}
 		admobInterstitial = new InterstitialAd(admobInterstitialId);
 		admobInterstitial.AdLoaded += OnAdmobInterstitialLoaded;

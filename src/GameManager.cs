@@ -357,21 +357,21 @@ public class GameManager : MonoBehaviour {
 		colorOrder = ShuffleArray( colorOrder );
 
 		colorTextureOrder = colorOrder;
-		currentColorTexture = colorTextureOrder[0];
+		currentColorTexture = 0;
 
 		UpdateColorTextures();
 	}
 
 	/// <summary>
-	/// Range(0, i) excludes i, so every step swaps position i with a strictly lower index. The
-	/// array is shuffled in place and also returned.
+	/// Range(0, i + 1) includes i, so every order is equally likely. The array is shuffled in place
+	/// and also returned.
 	/// </summary>
 	private int[] ShuffleArray( int[] _array ) {
 		// Loops through array backwards
 		for (int i = _array.Length - 1; i > 0; i--)
 		{
 			// Randomize a number between 0 and i (so that the range decreases each time)
-			int rnd = UnityEngine.Random.Range(0,i);
+			int rnd = UnityEngine.Random.Range(0,i+1);
 
 			// Save the value of the current i, otherwise it'll overright when we swap the values
 			int temp = _array[i];

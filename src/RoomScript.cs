@@ -238,30 +238,30 @@ public class RoomScript : MonoBehaviour
         }
         else if (!_centerOk)
         {
-            position = doorTriggerPositions1[Random.Range(1, (doorTriggerPositions1.Length - 1))];
+            position = doorTriggerPositions1[Random.Range(1, (doorTriggerPositions1.Length))];
         }
         else
         {
             switch (type)
             {
                 case 1:
-                    position = doorTriggerPositions1[Random.Range(0, (doorTriggerPositions1.Length - 1))];
+                    position = doorTriggerPositions1[Random.Range(0, (doorTriggerPositions1.Length))];
                     break;
 
                 case 2:
-                    position = doorTriggerPositions2[Random.Range(0, (doorTriggerPositions2.Length - 1))];
+                    position = doorTriggerPositions2[Random.Range(0, (doorTriggerPositions2.Length))];
                     break;
 
                 case 3:
-                    position = doorTriggerPositions5[Random.Range(1, (doorTriggerPositions5.Length - 1))];
+                    position = doorTriggerPositions5[Random.Range(1, (doorTriggerPositions5.Length))];
                     break;
 
                 case 4:
-                    position = doorTriggerPositions4[Random.Range(0, (doorTriggerPositions4.Length - 1))];
+                    position = doorTriggerPositions4[Random.Range(0, (doorTriggerPositions4.Length))];
                     break;
 
                 case 5:
-                    position = doorTriggerPositions1[Random.Range(1, (doorTriggerPositions1.Length - 1))];
+                    position = doorTriggerPositions1[Random.Range(1, (doorTriggerPositions1.Length))];
                     break;
             }
         }

@@ -1188,6 +1188,7 @@ public class UIManager : MonoBehaviour
 	
 	void MenuMenuToMenuMainTweenInFinished()
 	{
+		int page = currentMenuMainPage;
 		HideMenuMenu();
 		ShowMenuMain();
 		
@@ -1200,8 +1201,11 @@ public class UIManager : MonoBehaviour
 		
 		managerState[(int)ManagerState.MenuAnimating] = false;
 		
-		if (currentMenuMainPage == 2)
+		if (page == 2)
+		{
+			setMenuMainPage(2);
 			SpringPanel.Begin(menuMainScrollView.panel.cachedGameObject, new Vector3(-gridMenuMain.cellWidth, 0.0f, 0.0f), 20.0f);
+		}
 	}
 
 	public void MenuBackClicked()
@@ -1495,11 +1499,11 @@ public class UIManager : MonoBehaviour
 	
 	public void CalibrateManualClicked()
 	{
-		calibration = 2;
-		
 		if (managerState[(int)ManagerState.MenuAnimating]) return;
 		
 		managerState[(int)ManagerState.MenuAnimating] = true;
+		
+		calibration = 2;
 		
 		// set event
 		if (OnCalibrationSet != null) OnCalibrationSet(2);
