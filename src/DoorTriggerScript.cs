@@ -47,7 +47,7 @@ public class DoorTriggerScript : MonoBehaviour
 			parentRoomScript.PlayerTouchedDoorTrigger(transform.position);
 
 			//  spawn a particle fx
-			GameObject fx	=	Manager.instance.poolManager.getFxRoomTrigger1();
+			GameObject fx	=	Manager.instance.poolManager.getFxDoorTrigger();
 			fx.transform.position		=	transform.position;
 
 			Deactivate();

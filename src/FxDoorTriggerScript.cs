@@ -16,7 +16,7 @@ public class FxDoorTriggerScript : MonoBehaviour
 		//  once the particles have finished playing, return to the pool
 		if (particles && !particles.IsAlive())
 		{
-			Manager.instance.poolManager.returnFxRoomTrigger1(gameObject);
+			Manager.instance.poolManager.returnFxDoorTrigger(gameObject);
 		}
 	}
 }

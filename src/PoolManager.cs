@@ -67,7 +67,7 @@ public class PoolManager : MonoBehaviour {
 	/// Maps a numeric type code to its pool: 1 to 5 are rooms, 51 is the door trigger, 101 to 103
 	/// are the cubes and cube-and-wall, and 1001 is the background item. Any other code matches no
 	/// case and the call does nothing. Fx door triggers have no code here and go back only through
-	/// returnFxRoomTrigger1.
+	/// returnFxDoorTrigger.
 	/// </summary>
 	public void returnObject(int _type, GameObject _object) {
 		switch (_type) {
@@ -195,11 +195,11 @@ public class PoolManager : MonoBehaviour {
 	}
 	
 	// fx door trigger
-	public GameObject getFxRoomTrigger1() {
+	public GameObject getFxDoorTrigger() {
 		return poolFxDoorTriggers.Get();
 	}
 	
-	public void returnFxRoomTrigger1(GameObject _gameObject) {
+	public void returnFxDoorTrigger(GameObject _gameObject) {
 		poolFxDoorTriggers.Return(_gameObject);
 	}
 	
