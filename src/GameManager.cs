@@ -182,9 +182,9 @@ public class GameManager : MonoBehaviour {
 		// Measured once, from the first room's floor. A size of zero means not yet measured. The
 		// 0.1 added to each size leaves a small gap between neighbouring hexes.
 		if(roomSizeX == 0 || roomSizeY == 0){
-			Vector3 boundString = rs.Floor.GetComponent<Renderer> ().bounds.size;
-			roomSizeX = boundString.x + 0.1f;
-			roomSizeY = boundString.z + 0.1f;
+			Vector3 boundsSize = rs.Floor.GetComponent<Renderer> ().bounds.size;
+			roomSizeX = boundsSize.x + 0.1f;
+			roomSizeY = boundsSize.z + 0.1f;
 		}
 	}
 
@@ -401,12 +401,12 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private void ResizeScreenResolution() {
-		float aspectRatio = (float)Screen.width / (float)Screen.height;
+		float aspectRatio = (float)Screen.width / Screen.height;
 
 		// Keeps the aspect ratio. For example, 1080x1920 at 50 percent gives width 540 and height
 		// 540 / 0.5625 = 960.
-		int newWidth = Mathf.FloorToInt((float)Screen.width * ( screenResolutionDecreasePercent / 100.0f ));
-		int newHeight = Mathf.FloorToInt((float)newWidth / aspectRatio);
+		int newWidth = Mathf.FloorToInt(Screen.width * ( screenResolutionDecreasePercent / 100.0f ));
+		int newHeight = Mathf.FloorToInt(newWidth / aspectRatio);
 
 		Screen.SetResolution (newWidth, newHeight, true);
 	}
@@ -437,9 +437,9 @@ public class GameManager : MonoBehaviour {
 				// Tile size is unknown until the first pooled item exists, so both offsets are
 				// recomputed here.
 				if(backgroundSizeX == 0 || backgroundSizeZ == 0) {
-					Vector3 boundString = bgItem.GetComponent<Renderer>().bounds.size;
-					backgroundSizeX = boundString.x;
-					backgroundSizeZ = boundString.z;
+					Vector3 boundsSize = bgItem.GetComponent<Renderer>().bounds.size;
+					backgroundSizeX = boundsSize.x;
+					backgroundSizeZ = boundsSize.z;
 					initZ = -(backgroundSizeZ * limitRows*0.25f)-backgroundSizeZ*0.75f;
 					initX = -(backgroundSizeX * limitCols*0.5f)+backgroundSizeX*0.5f;
 				}
