@@ -142,18 +142,14 @@ public class RoomScript : MonoBehaviour
         {
             for (int i = 0; i < arrayFloorParts.Length; i++)
             {
-                MeshRenderer r = arrayFloorPartsMeshRenderers[i];
-                bool active = true;
-                arrayFloorPartsMeshColliders[i].enabled = active;
-                r.enabled = active;
+                arrayFloorPartsMeshColliders[i].enabled = true;
+                arrayFloorPartsMeshRenderers[i].enabled = true;
             }
         }
         else
         {
-            MeshRenderer r = FloorMeshRenderer;
-            bool active = true;
-            FloorMeshCollider.enabled = active;
-            r.enabled = active;
+            FloorMeshCollider.enabled = true;
+            FloorMeshRenderer.enabled = true;
         }
 
         if (type == 1 && _cubePattern > 0)
