@@ -129,7 +129,7 @@ public class GameManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Check if orientation changed
-		if(gameState != 2 && Screen.orientation != screenOrientation) { 
+		if(gameState != (int)GameStates.GAMEOVER && Screen.orientation != screenOrientation) { 
 			screenOrientation = Screen.orientation;
 			if(OnOrientationChanged != null) OnOrientationChanged();
 		}
@@ -145,13 +145,13 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private void OnManualCalibrationStarted() {
-		gameState = 6;
+		gameState = (int)GameStates.MANUALCALIBRATION;
 		groupCalibration.SetActive( true );
 	}
 
 	private void OnManualCalibrationEnded() {
 		groupCalibration.SetActive( false );
-		gameState = 0;
+		gameState = (int)GameStates.MENU;
 	}
 
 	private void OnGameStarted() {
@@ -165,7 +165,7 @@ public class GameManager : MonoBehaviour {
 
 		if(Manager.instance.uiManager.GetBackground()) InitBackground();
 
-		gameState = 1;
+		gameState = (int)GameStates.GAMEPLAY;
 		// previousRoomSlot 0 means no side is excluded, so the first placement may use any slot.
 		playerScore = previousRoomSlot = roomsActivated = 0;
 
@@ -189,7 +189,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private void OnGameOver( int _reason ) {
-		gameState = 0;
+		gameState = (int)GameStates.MENU;
 
 		// Save how many games has been played
 		if( gameMode == 1 ) {

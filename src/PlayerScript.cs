@@ -120,7 +120,7 @@ public class PlayerScript : MonoBehaviour {
 		movement    = Vector3.zero;
 		alive       = true;
 		if(seenInstructions) {
-			Manager.instance.gameManager.gameState = 2;
+			Manager.instance.gameManager.gameState = (int)GameStates.GAMEOVER;
 			if(Manager.instance.audioManager.GetSound()) {
 				soundBallRoll = AudioController.Play("BallRoll");
 				soundBallRoll.volumeItem = 0;
